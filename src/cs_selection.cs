@@ -30,7 +30,7 @@ public class cs_selection : MonoBehaviour {
 			}
 		} else {
 			if (cs_fingergesture.goCurrent != null) {
-				if (cs_fingergesture.enCurState == cs_fingergesture.enStateMenu.None || cs_fingergesture.enCurState == cs_fingergesture.enStateMenu.Drag) {
+				if (cs_fingergesture.enCurState == cs_fingergesture.enStateMenu.Pick || cs_fingergesture.enCurState == cs_fingergesture.enStateMenu.Drag) {
 					this.gameObject.transform.position = cs_fingergesture.goCurrent.transform.position;
 					// The previous slot is not switched off when the piece ID changes, only when
 					// selection ends.
