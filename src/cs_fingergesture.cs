@@ -121,10 +121,9 @@ public class cs_fingergesture : MonoBehaviour
 
 					// Cell index from world position: offset by the grid minimum and half-cell,
 					// divide by cell size, round to nearest, then subtract one to get a zero-based
-					// index into avGrid77. The Y line also subtracts vGridMin.x, so it matches
-					// only while the grid minimum is equal on both axes.
+					// index into avGrid77.
 					int iXpos	= Mathf.RoundToInt( (v3currentPos.x - vGridMin.x + vGrid1Center.x) / vGrid1Sz.x);
-					int iYpos	= Mathf.RoundToInt( (v3currentPos.y - vGridMin.x + vGrid1Center.y) / vGrid1Sz.y);
+					int iYpos	= Mathf.RoundToInt( (v3currentPos.y - vGridMin.y + vGrid1Center.y) / vGrid1Sz.y);
 					aiCurPos[0]	= iXpos - 1;
 					aiCurPos[1]	= iYpos - 1;
 
@@ -351,7 +350,7 @@ public class cs_fingergesture : MonoBehaviour
 					Vector3 v3currentPos	= goCurrent.transform.position;
 
 					int iXpos	= Mathf.RoundToInt( (v3currentPos.x - vGridMin.x + vGrid1Center.x) / vGrid1Sz.x);
-					int iYpos	= Mathf.RoundToInt( (v3currentPos.y - vGridMin.x + vGrid1Center.y) / vGrid1Sz.y);
+					int iYpos	= Mathf.RoundToInt( (v3currentPos.y - vGridMin.y + vGrid1Center.y) / vGrid1Sz.y);
 					aiCurPos[0]	= iXpos - 1;
 					aiCurPos[1]	= iYpos - 1;
 

@@ -992,12 +992,11 @@ public class cs_manager : MonoBehaviour {
 
     /// <summary>
     /// Rounding adds half a cell and then subtracts one to undo the cell-centre offset used in
-    /// avGrid77. The y term subtracts vGridMin.x as written, so it matches the original grid only
-    /// when the board's min x and min y are equal.
+    /// avGrid77.
     /// </summary>
     public Vector2 convertV3toGrid(Vector3 vPos) {
         int iX = Mathf.RoundToInt((vPos.x - vGridMin.x + vGrid1Center.x) / vGrid1Sz.x);
-        int iY = Mathf.RoundToInt((vPos.y - vGridMin.x + vGrid1Center.y) / vGrid1Sz.y);
+        int iY = Mathf.RoundToInt((vPos.y - vGridMin.y + vGrid1Center.y) / vGrid1Sz.y);
         return new Vector2(iX-1 ,iY-1);
     }
 
@@ -1009,7 +1008,7 @@ public class cs_manager : MonoBehaviour {
         if (null != goIceCream) {
             Vector3 vPos = goIceCream.transform.position;
             int iX = Mathf.RoundToInt((vPos.x - vGridMin.x + vGrid1Center.x) / vGrid1Sz.x);
-            int iY = Mathf.RoundToInt((vPos.y - vGridMin.x + vGrid1Center.y) / vGrid1Sz.y);
+            int iY = Mathf.RoundToInt((vPos.y - vGridMin.y + vGrid1Center.y) / vGrid1Sz.y);
             int iID = 7; //double x
             fnEraseTileAttr(iID, iX-1, iY-1);
             Vector4 vRet = fnvGetMoveCount(iID, iX-1, iY-1);
