@@ -679,8 +679,9 @@ public class cs_manager : MonoBehaviour {
 
         iCurStageid = iStRot;
         iCurLevelid = iLvRot;
-        // Only the level is saved here; "stnm" is read in Awake and by getLevelsCount, but never
-        // written in this class.
+        // The country is saved with the level, so getLevelsCount and the level page follow a jump
+        // to another country.
+        PlayerPrefs.SetInt("stnm", iCurStageid);
         PlayerPrefs.SetInt("lv", iCurLevelid);
 
         //load level xml
@@ -911,7 +912,8 @@ public class cs_manager : MonoBehaviour {
     }
 
     public int getStageSetCount() {
-        return alStageSetRot.Count;
+        // The playable countries: the last entry is the ComingSoon placeholder.
+        return cs_finger_nation.asNationName.Length - 1;
     }
     public int getLevelsCount() {
         return cs_finger_nation.aiNationLvCount[PlayerPrefs.GetInt("stnm")];
