@@ -32,9 +32,9 @@ public class CparkTests
 	public void SinglePieceWithoutClosingBraceIsRead()
 	{
 		park p = new park("{6x6:13-0-2");
-		Assert.Equal(1, p.count);
+		Assert.Single(p.pos);
 		Queue<park> q = parkSpaceLogic.StartSearch(p);
-		Assert.Equal(1, q.Count);
+		Assert.Single(q);
 		Assert.Equal(3, q.Peek().move);
 	}
 

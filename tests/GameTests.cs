@@ -25,7 +25,13 @@ public class GameTests
 	{
 		Play play = Game();
 		Assert.Equal("0/3", Play.Text("move_count"));
+		Assert.Equal(Pos(0).x + 0.5f, Play.Find("smoke").transform.position.x);
+		Assert.NotNull(Play.Find("smoke_sprite"));
+		Transform trSelection = Play.Find("selection").transform, trPiece = Play.Find("em_manager").GetComponent<cs_manager>().liHintGameObj[3].transform;
+		bool bFollowed = false;
+		Engine.frameHooks.Add(() => bFollowed |= Play.Find("selection_5") != null && trSelection.position == trPiece.position && trPiece.position.y < 0.4f);
 		string sOut = play.Solve();
+		Assert.True(bFollowed);
 		Assert.Contains("sound: sound/drag01_00\nsound: sound/oven_open2", sOut);
 		Assert.Equal(("3/3", "Level 1", 3), (Play.Text("move_count"), Play.Text("clear_message"), Stars()));
 		Assert.Equal((3, 0), (PlayerPrefs.GetInt("s_00_00"), PlayerPrefs.GetInt("s_00_01", -1)));
@@ -90,7 +96,7 @@ public class GameTests
 			Vector3 from = csHint.goBlock1.transform.position, to = goGhost.transform.position;
 			float fDist = Mathf.Abs(to.x - from.x) + Mathf.Abs(to.y - from.y);
 			Assert.Equal(fDist.ToString(), Play.Text("hint_distance"));
-			Assert.Single(new[] { "arrow_top", "arrow_bottom", "arrow_left", "arrow_right" }.Where(a => Play.Find(a) != null));
+			Assert.Single(new[] { "arrow_top", "arrow_bottom", "arrow_left", "arrow_right" }, a => Play.Find(a) != null);
 			play.Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y), "wait 0.5");
 			iSteps++;
 		}

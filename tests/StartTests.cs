@@ -20,7 +20,7 @@ public class StartTests
 		Assert.NotEqual(0f, Play.Find("light_rotator").transform.rotation.z);
 		Assert.StartsWith("oven_local_infotxt", Play.Sprite("comment"));
 		Assert.StartsWith("debug, 640x960", Play.Find("_guitext").guiText.text);
-		play.Do("wait 3");
+		play.Do("wait 3", "tap bt_option", "tap bt_back", "wait 1");
 		Assert.Null(Play.Find("comment"));
 	}
 
