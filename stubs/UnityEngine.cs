@@ -144,18 +144,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool bEnabled = true;
-
-		public bool enabled
-		{
-			get { return bEnabled; }
-			set
-			{
-				if (bEnabled == value) return;
-				bEnabled = value;
-				if (this is MonoBehaviour mb && mb.bAwoken && gameObject.activeInHierarchy) Engine.Call(mb, value ? "OnEnable" : "OnDisable", null, false);
-			}
-		}
+		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -366,7 +355,7 @@ namespace UnityEngine
 			if (go.destroyed) return;
 			Deactivate(go);
 			foreach (Transform ch in go.transform.children.ToArray()) DestroyNow(ch.gameObject);
-			foreach (Component c in go.components) { if (c is MonoBehaviour mb && mb.bAwoken) Call(mb, "OnDestroy", null, false); c.destroyed = true; }
+			foreach (Component c in go.components) c.destroyed = true;
 			go.destroyed = true;
 			go.transform.parent?.children.Remove(go.transform);
 			objects.Remove(go);
