@@ -275,9 +275,9 @@ public class cs_save_state_level : MonoBehaviour {
 	}
 
 	public float calcLeve1toPoint(int iNation, int iLevel, int iStar3) {
-		// The divisor comes from the stored "stnm" nation, not iNation. A missing "stnm" reads as
-		// 0. Example: level 5 of 10, nation 1, gold: (0.5+1+1)*40 = 100.
-		float fRatio = (1.0f * iLevel) / (float)cs_finger_nation.aiNationLvCount[PlayerPrefs.GetInt("stnm")];
+		// The divisor is iNation's level count. Example: level 5 of 10, nation 1, gold:
+		// (0.5+1+1)*40 = 100.
+		float fRatio = (1.0f * iLevel) / (float)cs_finger_nation.aiNationLvCount[iNation];
 		float fMedalStar = 0.0f;
 		switch(iStar3) {
 		case 1:  fMedalStar = 10.0f; break;

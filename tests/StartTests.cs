@@ -11,9 +11,10 @@ public class StartTests
 	{
 		Play play = new Play();
 		PlayerPrefs.SetInt("s_00_00", 3);
+		PlayerPrefs.SetInt("s_12_108", 3);
 		play.Start("wait 1");
 		Assert.Contains("music: sound/cruades_crop\nnative: AD|hide\nnative: key|", play.Log);
-		Assert.Equal(40f, GameManager.highScore);
+		Assert.Equal(40f + (108f / 216 + 13) * 40, GameManager.highScore);
 		GameObject goManager = Play.Find("GameManager");
 		Assert.Null(Play.Find("em_exit"));
 		Assert.Equal(goManager.transform, Play.Find("FingerGestures").transform.parent);
