@@ -202,6 +202,8 @@ public class cs_finger_nation : MonoBehaviour
             // navigation sets it to plus or minus 1.
             fMoveDistX = -1;
             trSlot1.position = new Vector3(vSlot1.x, vSlot1.y, vSlot1.z);
+            tkNation1.SetSprite(asNation[iLevelPage + 1]);
+            tkNationName1.text = asNationName[iLevelPage + 1];
             LeanTween.moveX(trSlot0.gameObject, (-vSlot1.x), fTimeScroll * 2, twOptionScroll);
             LeanTween.moveX(trSlot1.gameObject, (vSlot0.x), fTimeScroll * 2, twOptionScroll);
             bMoved = true;
@@ -212,6 +214,8 @@ public class cs_finger_nation : MonoBehaviour
         {
             fMoveDistX = 1;
             trSlot1.position = new Vector3(-vSlot1.x, vSlot1.y, vSlot1.z);
+            tkNation1.SetSprite(asNation[iLevelPage - 1]);
+            tkNationName1.text = asNationName[iLevelPage - 1];
             LeanTween.moveX(trSlot0.gameObject, (vSlot1.x), fTimeScroll*2, twOptionScroll);
             LeanTween.moveX(trSlot1.gameObject, (vSlot0.x), fTimeScroll*2, twOptionScroll);
             bMoved = true;
