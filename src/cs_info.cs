@@ -37,6 +37,7 @@ public class cs_info : MonoBehaviour {
 		// Unity's equality reports a destroyed component as null, and the delayed call can fire
 		// after this object is gone.
 		if(this != null){
+			bProcessing = true;
 			goSpawn = Instantiate(Resources.Load<GameObject>(sPrefab), this.gameObject.transform.position, Quaternion.identity) as GameObject;
 			if(goSpawn != null){
 				cs_message cs = (cs_message)goSpawn.GetComponent(typeof(cs_message));
