@@ -98,7 +98,7 @@ public class cs_save_state_level : MonoBehaviour {
 		case (int)enInfoMenu.LockXhintOMedalS:  return true;
 		case (int)enInfoMenu.LockXhintXMedalG:  return true;
 		case (int)enInfoMenu.LockXhintOMedalG:  return true;
-		case (int)enInfoMenu.LockOhintOMedalX:  return true;
+		case (int)enInfoMenu.LockOhintOMedalX:  return false;
 		default: throw new System.NotSupportedException();
 		}
 	}
