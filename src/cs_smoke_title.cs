@@ -44,12 +44,12 @@ public class cs_smoke_title : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		// Bound to no object, so OnDisable's cancel does not stop it; run checks goSprite for
-		// null.
-		LeanTween.delayedCall (fDelayStart, run);
 	}
 	
 	void OnEnable() {
+		// Each enable starts the loop again after OnDisable stopped it. Bound to no object, so
+		// OnDisable's cancel does not stop it; run checks goSprite for null.
+		LeanTween.delayedCall (fDelayStart, run);
 	}
 	
 	public void run() {
@@ -92,7 +92,7 @@ public class cs_smoke_title : MonoBehaviour {
 			tkSprite.color = new Color(tkSprite.color.r, tkSprite.color.g, tkSprite.color.b, crDefault.a - fWvalueSmoke*crDefault.a);
 			
 			goSprite.transform.position = new Vector3 (vPos.x + vPosDt.x,
-			                                           vPos.y + vPosDt.y + fWvalueSmoke*0.5f,
+			                                           vPos.y + vPosDt.y + fWvalueSmoke*fDistHeight,
 			                                           vPos.z + vPosDt.z);
 			
 			fTimerBak = fCurTime;
