@@ -881,7 +881,7 @@ public class cs_manager : MonoBehaviour {
         goDoorNext.SetActive(false);
     }
     public void endNextOff() {
-        LeanTween.cancel(goDoorNext);
+        LeanTween.cancel(gameObject);
         goDoorNext.SetActive(false);
     }
     /// <summary>
