@@ -22,14 +22,14 @@ public class LocalizeObject : MonoBehaviour {
 			if(Application.systemLanguage==SystemLanguage.Korean) // korea
 			{
 
-				if(kortext!=null)
+				if(!string.IsNullOrEmpty(kortext))
 					MyText.text=kortext;
 			}
 			else if(Application.systemLanguage==SystemLanguage.Japanese) // japan
 			{
 
 				
-				if(jptext!=null)
+				if(!string.IsNullOrEmpty(jptext))
 					MyText.text=jptext;
 			}
 
@@ -37,7 +37,7 @@ public class LocalizeObject : MonoBehaviour {
 			{
 
 				
-				if(engtext!=null)
+				if(!string.IsNullOrEmpty(engtext))
 					MyText.text=engtext;
 			}
 
