@@ -75,7 +75,7 @@ public class cs_bt_next : MonoBehaviour {
 
 				GameManager.Instance().Effect_sound("sound/empty01_00");
 
-				runFuntion();
+				runFunction();
 
 			}
 
@@ -144,7 +144,7 @@ public class cs_bt_next : MonoBehaviour {
 		}
 	}
 
-	void runFuntion()
+	void runFunction()
 	{
 
 			iLvCount = csManager.getLevelsCount();

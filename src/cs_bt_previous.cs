@@ -37,11 +37,11 @@ public class cs_bt_previous : MonoBehaviour {
 	{
 		GameManager.Instance().Effect_sound("sound/empty01_00");
 
-		runFuntion();
+		runFunction();
 	
 	}
 
-	void runFuntion(){
+	void runFunction(){
 
 		iLvCount = csManager.getLevelsCount();
 			

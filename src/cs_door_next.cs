@@ -162,8 +162,8 @@ public class cs_door_next : MonoBehaviour
                 {
                     PlayerPrefs.SetInt(string.Format(sFormat, cs_manager.iCurStageid, cs_manager.iCurLevelid), iNewStar);
 
-                    float fScoreOld = csSaveState.calcLeve1toPoint(cs_manager.iCurStageid, cs_manager.iCurLevelid, i3Medal);
-                    float fScoreNew = csSaveState.calcLeve1toPoint(cs_manager.iCurStageid, cs_manager.iCurLevelid, iNewStar);
+                    float fScoreOld = csSaveState.calcLevel1toPoint(cs_manager.iCurStageid, cs_manager.iCurLevelid, i3Medal);
+                    float fScoreNew = csSaveState.calcLevel1toPoint(cs_manager.iCurStageid, cs_manager.iCurLevelid, iNewStar);
                     // fOldScoreBak keeps the total before this update so the report below fires
                     // only when it actually grew.
                     fTotalScore = GameManager.highScore;

@@ -80,7 +80,7 @@ public class cs_finger_nation : MonoBehaviour
                                         216,					//13
                                         384};					//14
     //최초일때만 
-    public static bool bFisrtStart = true;
+    public static bool bFirstStart = true;
 
     Vector3 vSlot0;
     Vector3 vSlot1;
@@ -91,7 +91,7 @@ public class cs_finger_nation : MonoBehaviour
     [HideInInspector]
     public int iLevelPage;		// 스테이지
     int iLevelPageCount;		// 스테이지카운팅
-    float fGridSroll;		// 스르륵 간격.
+    float fGridScroll;		// 스르륵 간격.
     public Transform trClickMax;
     public Transform trClickMin;
     public Transform trClickMaxleft;
@@ -120,7 +120,7 @@ public class cs_finger_nation : MonoBehaviour
         vButtonDest = new Vector3(vButtonScale.x * 1.1f, vButtonScale.y * 1.1f, vButtonScale.z);
         // A drag must cover more than a quarter of the trMin to trMax width to change page;
         // shorter drags spring back.
-        fGridSroll = (trMax.position.x - trMin.position.x) * 0.25f;
+        fGridScroll = (trMax.position.x - trMin.position.x) * 0.25f;
         vClickMax = new Vector3(trClickMax.position.x, trClickMax.position.y, trClickMax.position.z);
         vClickMin = new Vector3(trClickMin.position.x, trClickMin.position.y, trClickMin.position.z);
         vClickMaxleft = new Vector3(trClickMaxleft.position.x, trClickMaxleft.position.y, trClickMaxleft.position.z);
@@ -147,10 +147,10 @@ public class cs_finger_nation : MonoBehaviour
 
         // Only the first entry per app run reads the other saved key; later returns use the page
         // saved when a country was chosen.
-        if (bFisrtStart)
+        if (bFirstStart)
         {
             iLevelPage = PlayerPrefs.GetInt("stnmsv");
-            bFisrtStart = false;
+            bFirstStart = false;
         }
         else
         {
@@ -288,7 +288,7 @@ public class cs_finger_nation : MonoBehaviour
         {
             // Both tweens call scrollFinished on completion, so it runs more than once; bMoved is
             // cleared on the first call so the page changes only once.
-            if (fGridSroll < Mathf.Abs(fMoveDistX))
+            if (fGridScroll < Mathf.Abs(fMoveDistX))
             {
                 if (fMoveDistX > 0)
                 {

@@ -234,7 +234,7 @@ public class cs_hint : MonoBehaviour {
 		showNumber(true,vDir);
 
 		csHintGhost.showByBlock(goBlock1);
-		csHintGhost.setPositonByActive(cs_manager.avGrid77[(int)vGridGoto.x,(int)vGridGoto.y]);
+		csHintGhost.setPositionByActive(cs_manager.avGrid77[(int)vGridGoto.x,(int)vGridGoto.y]);
 	}
 	void Update () {
 		if(bRunningHint){	// 가야할 곳에 도착		2017.01.30 보통 state 에서	
@@ -261,7 +261,7 @@ public class cs_hint : MonoBehaviour {
 					showNumber(true,vDir);
 					
 					csHintGhost.showByBlock(goBlock1);
-					csHintGhost.setPositonByActive(cs_manager.avGrid77[(int)vGridGoto.x,(int)vGridGoto.y]);
+					csHintGhost.setPositionByActive(cs_manager.avGrid77[(int)vGridGoto.x,(int)vGridGoto.y]);
 				}
 			}else{			
 				// While the block is on its way, the arrow and label follow it and show the

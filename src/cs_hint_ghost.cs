@@ -38,7 +38,7 @@ public class cs_hint_ghost : MonoBehaviour {
 	/// <summary>
 	/// Moves the first active ghost in the order checked. If none is active, go3x1 is moved.
 	/// </summary>
-	public void setPositonByActive(Vector3 vPos){
+	public void setPositionByActive(Vector3 vPos){
 		Vector3 v = new Vector3(vPos.x,vPos.y,this.gameObject.transform.position.z);
 		if(this.go1x2.activeSelf){
 			go1x2.transform.position = v;
@@ -76,7 +76,7 @@ public class cs_hint_ghost : MonoBehaviour {
 	}
 
 	public void showByBlock(GameObject goBlock){
-		// Hiding first leaves at most one ghost active, which setPositonByActive relies on.
+		// Hiding first leaves at most one ghost active, which setPositionByActive relies on.
 		hideGhost();
 
 		cs_piece1 piece = goBlock.GetComponent<cs_piece1>();

@@ -15,7 +15,7 @@ public class cs_lv_mode_static : MonoBehaviour {
 	Vector3 vGridsSz;
 	float fMaxX;
 
-	float fGridSroll;
+	float fGridScroll;
 
 	public GameObject goLevels_a;
 	Vector3 vLevels_a_Pos;
@@ -72,7 +72,7 @@ public class cs_lv_mode_static : MonoBehaviour {
 		vGridsSz = vGridMax - vGridMin;
 
 		// A drag longer than a quarter of the grid width turns the page; a shorter one snaps back.
-		fGridSroll = vGridsSz.x * 0.25f;
+		fGridScroll = vGridsSz.x * 0.25f;
 
 		int iCurrNation	= PlayerPrefs.GetInt("stnm");
 		// Opens on the page that holds the last played level, e.g. level 50 gives page 2.
@@ -177,7 +177,7 @@ public class cs_lv_mode_static : MonoBehaviour {
 				goLevels_plus.transform.position = vLevels_plus_Pos;
 			}
 		} else if( drG.Phase == ContinuousGesturePhase.Ended && finger.Index == 0){ // End Mode 
-			if(fGridSroll < Mathf.Abs(fMoveDistX)) // 기준보다 더 이동했을때
+			if(fGridScroll < Mathf.Abs(fMoveDistX)) // 기준보다 더 이동했을때
 			{
 				if(fMoveDistX > 0) // Left
 				{

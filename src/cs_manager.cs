@@ -25,7 +25,7 @@ public class cs_manager : MonoBehaviour {
     public static int iCurLevelid = 0;
     public static bool bCheckMistake;
     public static int iCurBlockPosX = -1;
-    public static int iCurBlockPosy = -1;
+    public static int iCurBlockPosY = -1;
 
     public static int iEmpty = 0;
     public static int ibubble = 1;
@@ -499,13 +499,13 @@ public class cs_manager : MonoBehaviour {
                 continue;
             }
 
-            Queue<cpark.park> soutions = cpark.parkSpaceLogic.StartSearch (qq);
+            Queue<cpark.park> solutions = cpark.parkSpaceLogic.StartSearch (qq);
 
-            if(soutions == null) {
+            if(solutions == null) {
                 continue;
             }
 
-            if ( soutions.Count >= MIN_SOLS && soutions.Count <= MAX_SOLS ) {
+            if ( solutions.Count >= MIN_SOLS && solutions.Count <= MAX_SOLS ) {
                 for (int i = 0; i < qq.count; i++) {
                     int iPos = qq.pos[i];
                     int iAline = qq.alignment[i]; 
@@ -685,11 +685,11 @@ public class cs_manager : MonoBehaviour {
         PlayerPrefs.SetInt("lv", iCurLevelid);
 
         //load level xml
-        string sPrefabAssetFoamt = "Map_{0:D2}_{1:D2}";
-        string sPrefabAssetFoamtLow = "{0:D2}";
+        string sPrefabAssetFormat = "Map_{0:D2}_{1:D2}";
+        string sPrefabAssetFormatLow = "{0:D2}";
         int iStRotCopy = iCurStageid;
         int iLvRotCopy = iCurLevelid;
-        LoadLevel1Xml("map/" + string.Format(sPrefabAssetFoamtLow, iStRotCopy) + "/" + string.Format(sPrefabAssetFoamt, iStRotCopy, iLvRotCopy));
+        LoadLevel1Xml("map/" + string.Format(sPrefabAssetFormatLow, iStRotCopy) + "/" + string.Format(sPrefabAssetFormat, iStRotCopy, iLvRotCopy));
 
         // The loader always stores the level at [0][0], so both indices are set to 0 for the
         // lookup and restored after the pieces are built.
@@ -782,7 +782,7 @@ public class cs_manager : MonoBehaviour {
         cs_save_state_level csSaveStateLv = (cs_save_state_level)goSaveStateLevel.GetComponent(typeof(cs_save_state_level));
         // The medal is read from a PlayerPrefs key named like the map resource, with 0 when
         // nothing is saved.
-        int iSaveEninfo3 = PlayerPrefs.GetInt(string.Format(sPrefabAssetFoamt, iCurStageid, iCurLevelid),0);
+        int iSaveEninfo3 = PlayerPrefs.GetInt(string.Format(sPrefabAssetFormat, iCurStageid, iCurLevelid),0);
         iCurMedal = csSaveStateLv.getEninfo3Medal(iSaveEninfo3);
         //update current enable move count and stage info
         iSolveCount = getSolutionCount();
@@ -815,7 +815,7 @@ public class cs_manager : MonoBehaviour {
     /// </summary>
     public int getSolutionCount() {
 
-        string sRosolveExpr = string.Empty;
+        string sResolveExpr = string.Empty;
         for (int iLi=0; iLi<liHintGameObj.Count; iLi++) {
             GameObject goFB = liHintGameObj[iLi];
             Vector2 vPos = convertV3toGrid(goFB.transform.position);
@@ -829,22 +829,22 @@ public class cs_manager : MonoBehaviour {
             int iLength = csFB.iPiceceCount;
 
             if (iLi == 0) {
-                sRosolveExpr = "{6x6:" + iCorePos + "-" + iAlign + "-" + iLength;
+                sResolveExpr = "{6x6:" + iCorePos + "-" + iAlign + "-" + iLength;
             } else if ( iLi == liHintGameObj.Count-1) {
-                sRosolveExpr = sRosolveExpr + "," + iCorePos + "-" + iAlign + "-" + iLength + "}";
+                sResolveExpr = sResolveExpr + "," + iCorePos + "-" + iAlign + "-" + iLength + "}";
             } else {
-                sRosolveExpr = sRosolveExpr + "," + iCorePos + "-" + iAlign + "-" + iLength;
+                sResolveExpr = sResolveExpr + "," + iCorePos + "-" + iAlign + "-" + iLength;
             }
         }
 
-        cpark.park SolvePark = new cpark.park(sRosolveExpr);
+        cpark.park SolvePark = new cpark.park(sResolveExpr);
 
-        Queue<cpark.park> soutions = null;
-        soutions = cpark.parkSpaceLogic.StartSearch(SolvePark);
-        if (soutions == null) {
+        Queue<cpark.park> solutions = null;
+        solutions = cpark.parkSpaceLogic.StartSearch(SolvePark);
+        if (solutions == null) {
             return -1;
         }
-        return soutions.Count;
+        return solutions.Count;
     }
 
     void csSmokeRun() {
@@ -1023,7 +1023,7 @@ public class cs_manager : MonoBehaviour {
                 goCollisionIcecream.SetActive(true);
                 float fSpace = Mathf.Abs(vRet.x) - 10.0f;
                 fSpace += 3; //margin space
-                LeanTween.move(goIceCream, new Vector3(avGrid77[iGridLineCount-1, 0].x + (vGrid1Sz.x * 2), vPos.y, vPos.z), fSpace * 0.09f).setOnComplete(processceIceCreamMoveCount);
+                LeanTween.move(goIceCream, new Vector3(avGrid77[iGridLineCount-1, 0].x + (vGrid1Sz.x * 2), vPos.y, vPos.z), fSpace * 0.09f).setOnComplete(processIceCreamMoveCount);
 
                 GameManager.Instance().Effect_sound("sound/drag01_00");
 
@@ -1033,7 +1033,7 @@ public class cs_manager : MonoBehaviour {
         }
     }
 
-    void processceIceCreamMoveCount() {
+    void processIceCreamMoveCount() {
         iMoveCount++;
         csMoveCount.refresh(iMoveCount, iSolveCount);
 
@@ -1076,14 +1076,14 @@ public class cs_manager : MonoBehaviour {
         return sPieceName + "_dark";
     }
 
-    public void setSpriteWithFindChildbyNationname(GameObject goObj, string sNatioName) {
+    public void setSpriteWithFindChildbyNationname(GameObject goObj, string sNationName) {
         GameObject goChild = null;
         tk2dSprite sp = null;
         string sName = "";
 
         goChild = getChildGameObject(goObj, "Sprite");
         sp = (tk2dSprite)goChild.GetComponent(typeof(tk2dSprite));
-        sName = getNationBreadName(sNatioName, goObj.name);
+        sName = getNationBreadName(sNationName, goObj.name);
         // The sprite is changed only when the lookup returns a non-zero id, so a name that
         // resolves to id 0 is never applied.
         if (sp.GetSpriteIdByName(sName) != 0) {
@@ -1092,27 +1092,27 @@ public class cs_manager : MonoBehaviour {
 
         goChild = getChildGameObject(goObj, "Sprite_s");
         sp = (tk2dSprite)goChild.GetComponent(typeof(tk2dSprite));
-        sName = getNationBreadName(sNatioName, goObj.name);
+        sName = getNationBreadName(sNationName, goObj.name);
         if (sp.GetSpriteIdByName(sName) != 0) {
             sp.SetSprite(sName);
         }
     }
 
-    public void setSpriteIcecream(GameObject goObj, string sNatioName) {
+    public void setSpriteIcecream(GameObject goObj, string sNationName) {
         GameObject goChild = null;
         tk2dSprite sp = null;
         string sName = "";
 
         goChild = getChildGameObject(goObj, "Sprite");
         sp = (tk2dSprite)goChild.GetComponent(typeof(tk2dSprite));
-        sName = getNationIcecreamName(sNatioName, goObj.name);
+        sName = getNationIcecreamName(sNationName, goObj.name);
         if (sp.GetSpriteIdByName(sName) != 0) {
             sp.SetSprite(sName);
         }
 
         goChild = getChildGameObject(goObj, "Sprite_s");
         sp = (tk2dSprite)goChild.GetComponent(typeof(tk2dSprite));
-        sName = getNationIcecreamName(sNatioName, goObj.name);
+        sName = getNationIcecreamName(sNationName, goObj.name);
         if (sp.GetSpriteIdByName(sName) != 0) {
             sp.SetSprite(sName);
         }

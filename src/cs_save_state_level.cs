@@ -264,7 +264,7 @@ public class cs_save_state_level : MonoBehaviour {
 				int iMedal = getEninfo3Medal(iSave);
 				float iPoint;
 				if(iSave != -1) {
-					iPoint = calcLeve1toPoint(i, j, iMedal);
+					iPoint = calcLevel1toPoint(i, j, iMedal);
 				} else {
 					iPoint = 0.0f;
 				}
@@ -274,7 +274,7 @@ public class cs_save_state_level : MonoBehaviour {
 		return fAllMedal;
 	}
 
-	public float calcLeve1toPoint(int iNation, int iLevel, int iStar3) {
+	public float calcLevel1toPoint(int iNation, int iLevel, int iStar3) {
 		// The divisor is iNation's level count. Example: level 5 of 10, nation 1, gold:
 		// (0.5+1+1)*40 = 100.
 		float fRatio = (1.0f * iLevel) / (float)cs_finger_nation.aiNationLvCount[iNation];

@@ -34,8 +34,8 @@ public class cs_sprite_color_loop : MonoBehaviour {
 		if (!b1Time) {
 			// Time.time is absolute, so after 10s from startup the fade is already complete;
 			// b1TimerInit offsets that.
-			float fValeTimer = (Time.time*0.1f)-b1TimerInit;
-			float fValue = Mathf.Lerp (0.0f, 1.0f, fValeTimer);
+			float fValueTimer = (Time.time*0.1f)-b1TimerInit;
+			float fValue = Mathf.Lerp (0.0f, 1.0f, fValueTimer);
 			Color crWork = new Color (crDefault.r,
 			                      	  crDefault.g,
 			                      	  crDefault.b,

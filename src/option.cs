@@ -70,7 +70,7 @@ public class Option : MonoBehaviour {
 	
 	void effectClick(GameObject g){
 
-		tk2dSprite tksEffec = effect.GetComponent<tk2dSprite>();
+		tk2dSprite tksEffect = effect.GetComponent<tk2dSprite>();
 
 		if (GameManager.Instance().Effect >0 ) {
 
@@ -80,7 +80,7 @@ public class Option : MonoBehaviour {
 		
 			PlayerPrefs.SetInt("Effect",0);
 
-			tksEffec.SetSprite("oven_ox_x");
+			tksEffect.SetSprite("oven_ox_x");
 
 		} else {
 
@@ -90,7 +90,7 @@ public class Option : MonoBehaviour {
 			
 			PlayerPrefs.SetInt("Effect",1);
 
-			tksEffec.SetSprite("oven_ox_o");
+			tksEffect.SetSprite("oven_ox_o");
 
 		}
 
