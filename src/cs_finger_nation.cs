@@ -139,11 +139,11 @@ public class cs_finger_nation : MonoBehaviour
 
     void Start()
     {
-        Vector3 vMaxPos = GetWorldPos(new Vector2(0, 0));
-        Vector3 vMinPos = GetWorldPos(new Vector2(Screen.width - 1, 0));
+        Vector3 vLeftPos = GetWorldPos(new Vector2(0, 0));
+        Vector3 vRightPos = GetWorldPos(new Vector2(Screen.width - 1, 0));
         // Drag distance is clamped to one screen width in world units, measured across the bottom
         // screen row.
-        fMaxX = Mathf.Abs(vMinPos.x - vMaxPos.x);
+        fMaxX = Mathf.Abs(vRightPos.x - vLeftPos.x);
 
         // Only the first entry per app run reads the other saved key; later returns use the page
         // saved when a country was chosen.

@@ -474,7 +474,7 @@ public class cs_hint : MonoBehaviour {
 	/// <summary>
 	/// Returns -1 when the key is missing.
 	/// </summary>
-	public int readString(string sName){
+	public int readInt(string sName){
 		int intString = PlayerPrefs.GetInt(sName,-1);		
 		return intString;
 	}

@@ -484,32 +484,32 @@ public class cs_manager : MonoBehaviour {
         int BLOCK_NUM= R.Next(MIN_BLOCK_NUM, MAX_BLOCK_NUM); //number of blocks
         int THREE_RATE= R.Next(MIN_THREE_RATE, MAX_THREE_RATE); // percentages of 1x3 vertical plates
 
-        cpark.park qq;
+        cpark.park parkRandom;
 
         // There is no retry cap, so this loop ends only when a generated board's solution count
         // falls in range. Yielding once per attempt keeps the frame from freezing while it
         // searches.
         while (true)
         {
-            qq = cpark.parkLogic.generatePark (6, 6, BLOCK_NUM, THREE_RATE);
+            parkRandom = cpark.parkLogic.generatePark (6, 6, BLOCK_NUM, THREE_RATE);
 
             // Both a failed generation and a failed search simply retry with the same block count
             // and rate.
-            if(qq == null) {
+            if(parkRandom == null) {
                 continue;
             }
 
-            Queue<cpark.park> solutions = cpark.parkSpaceLogic.StartSearch (qq);
+            Queue<cpark.park> solutions = cpark.parkSpaceLogic.StartSearch (parkRandom);
 
             if(solutions == null) {
                 continue;
             }
 
             if ( solutions.Count >= MIN_SOLS && solutions.Count <= MAX_SOLS ) {
-                for (int i = 0; i < qq.count; i++) {
-                    int iPos = qq.pos[i];
-                    int iAline = qq.alignment[i]; 
-                    int iLength = qq.length[i];
+                for (int i = 0; i < parkRandom.count; i++) {
+                    int iPos = parkRandom.pos[i];
+                    int iAline = parkRandom.alignment[i]; 
+                    int iLength = parkRandom.length[i];
                     int iConvertID = 0;
                     if (iAline == 0) {
                         iConvertID = iLength == 2 ? ib2x1 : ib3x1;
@@ -1027,8 +1027,8 @@ public class cs_manager : MonoBehaviour {
 
                 GameManager.Instance().Effect_sound("sound/drag01_00");
 
-                cs_hint iuKindScript = (cs_hint)GameObject.Find("em_hint").GetComponent(typeof(cs_hint));
-                iuKindScript.skipHint();
+                cs_hint csHint = (cs_hint)GameObject.Find("em_hint").GetComponent(typeof(cs_hint));
+                csHint.skipHint();
             }
         }
     }

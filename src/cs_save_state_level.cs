@@ -262,13 +262,13 @@ public class cs_save_state_level : MonoBehaviour {
 				int iSave = PlayerPrefs.GetInt(string.Format(formats, i, j), -1);
 
 				int iMedal = getEninfo3Medal(iSave);
-				float iPoint;
+				float fPoint;
 				if(iSave != -1) {
-					iPoint = calcLevel1toPoint(i, j, iMedal);
+					fPoint = calcLevel1toPoint(i, j, iMedal);
 				} else {
-					iPoint = 0.0f;
+					fPoint = 0.0f;
 				}
-				fAllMedal += iPoint;
+				fAllMedal += fPoint;
 			}
 		}
 		return fAllMedal;

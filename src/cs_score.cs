@@ -30,10 +30,10 @@ public class cs_score : MonoBehaviour {
 					if(iScore <= 0) {
 						tktxComment.text = "+";
 					} else {
-						tktxComment.text = formatedTime00( (int)iScore );
+						tktxComment.text = formatedNumber0000( (int)iScore );
 					}
 				} else {
-					tktxComment.text = formatedTime00( (int)iScore );
+					tktxComment.text = formatedNumber0000( (int)iScore );
 				}
 			} else {
 				if(bZeroPlus) {
@@ -50,7 +50,7 @@ public class cs_score : MonoBehaviour {
 		}
 	}
 
-	string formatedTime00(int iNumber)
+	string formatedNumber0000(int iNumber)
 	{
 		// Pads to seven digits, e.g. 42 gives "0000042"; negative numbers keep their sign.
 		string val = string.Format("{0:0000000}", iNumber );
@@ -66,7 +66,7 @@ public class cs_score : MonoBehaviour {
 			if(iScoreNext > iScore) {
 				iScore++;
 				if( bMode0000 ) {
-					tktxComment.text = formatedTime00( (int)iScore );
+					tktxComment.text = formatedNumber0000( (int)iScore );
 				} else {
 					tktxComment.text = iScore.ToString();
 				}
@@ -88,10 +88,10 @@ public class cs_score : MonoBehaviour {
 						if(iScore <= 0) {
 							tktxComment.text = "+";
 						} else {
-							tktxComment.text = formatedTime00( (int)iScore );
+							tktxComment.text = formatedNumber0000( (int)iScore );
 						}
 					} else {
-						tktxComment.text = formatedTime00( (int)iScore );
+						tktxComment.text = formatedNumber0000( (int)iScore );
 					}
 				} else {
 					if(bZeroPlus) {
@@ -124,12 +124,12 @@ public class cs_score : MonoBehaviour {
 						tktxComment.text = "+";
 					} else {
 						iScore = iScoreNext;
-						tktxComment.text = formatedTime00( (int)iScoreNext );
+						tktxComment.text = formatedNumber0000( (int)iScoreNext );
 						tktxComment.Commit();
 					}
 				} else {
 					iScore = iScoreNext;
-					tktxComment.text = formatedTime00( (int)iScoreNext );
+					tktxComment.text = formatedNumber0000( (int)iScoreNext );
 					tktxComment.Commit();
 				}
 			} else {

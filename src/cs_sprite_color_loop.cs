@@ -9,7 +9,7 @@ public class cs_sprite_color_loop : MonoBehaviour {
 	
 	bool bAlphaOnly = true;
 	bool b1Time = false;
-	float b1TimerInit = 0.0f;
+	float fTimerInit = 0.0f;
 
 	void Awake () {
 		// Overwrites any Inspector value for crDest on every Awake.
@@ -33,8 +33,8 @@ public class cs_sprite_color_loop : MonoBehaviour {
 	void Update_Onetime () {
 		if (!b1Time) {
 			// Time.time is absolute, so after 10s from startup the fade is already complete;
-			// b1TimerInit offsets that.
-			float fValueTimer = (Time.time*0.1f)-b1TimerInit;
+			// fTimerInit offsets that.
+			float fValueTimer = (Time.time*0.1f)-fTimerInit;
 			float fValue = Mathf.Lerp (0.0f, 1.0f, fValueTimer);
 			Color crWork = new Color (crDefault.r,
 			                      	  crDefault.g,
