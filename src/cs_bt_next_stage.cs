@@ -30,7 +30,7 @@ public class cs_bt_next_stage : MonoBehaviour {
 
 	void Update(){
 
-		t.text = "" + ((int)(cs_manager.iCurStageid+1)).ToString() + "/" + csManager.getStageSetCount().ToString();
+		t.text = "" + (cs_manager.iCurStageid+1).ToString() + "/" + csManager.getStageSetCount().ToString();
 	}
 
 
@@ -53,7 +53,7 @@ public class cs_bt_next_stage : MonoBehaviour {
 						csManager.GotoStageLevel (iNextStage, 0);
 
 
-			t.text = "" + ((int)(iNextStage+1)).ToString() + "/" + iStCount.ToString();
+			t.text = "" + (iNextStage+1).ToString() + "/" + iStCount.ToString();
 				}
 		
 		}

@@ -411,7 +411,7 @@ public class cs_finger_nation : MonoBehaviour
         // Choosing a different country than the saved one resets the stored level to 0.
         if (PlayerPrefs.GetInt("stnm") != iLevelPage)
             PlayerPrefs.SetInt("lv", 0);
-        PlayerPrefs.SetInt("stnm", (int)iLevelPage);
+        PlayerPrefs.SetInt("stnm", iLevelPage);
         goWaiting.SetActive(true);
         Application.LoadLevel(sStageFileName);
     }

@@ -415,9 +415,9 @@ public class cs_manager : MonoBehaviour {
             } else if (nodeEle.Name.ToLower() == "block") {
                 // The attributes are parsed with int.Parse, so a missing or non-numeric attribute
                 // throws and aborts the load.
-                int iPos = int.Parse((string)nodeEle.GetAttribute("pos"));
-                int iAline = int.Parse((string)nodeEle.GetAttribute("alignment"));
-                int iLength = int.Parse((string)nodeEle.GetAttribute("length"));
+                int iPos = int.Parse(nodeEle.GetAttribute("pos"));
+                int iAline = int.Parse(nodeEle.GetAttribute("alignment"));
+                int iLength = int.Parse(nodeEle.GetAttribute("length"));
                 int iConvertID = 0;
                 // Alignment 0 maps to the horizontal ids and anything else to the vertical ids;
                 // any length other than 2 is treated as 3.

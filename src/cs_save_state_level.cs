@@ -277,7 +277,7 @@ public class cs_save_state_level : MonoBehaviour {
 	public float calcLevel1toPoint(int iNation, int iLevel, int iStar3) {
 		// The divisor is iNation's level count. Example: level 5 of 10, nation 1, gold:
 		// (0.5+1+1)*40 = 100.
-		float fRatio = (1.0f * iLevel) / (float)cs_finger_nation.aiNationLvCount[iNation];
+		float fRatio = (1.0f * iLevel) / cs_finger_nation.aiNationLvCount[iNation];
 		float fMedalStar = 0.0f;
 		switch(iStar3) {
 		case 1:  fMedalStar = 10.0f; break;

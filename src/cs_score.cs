@@ -30,20 +30,20 @@ public class cs_score : MonoBehaviour {
 					if(iScore <= 0) {
 						tktxComment.text = "+";
 					} else {
-						tktxComment.text = formatedNumber0000( (int)iScore );
+						tktxComment.text = formatedNumber0000( iScore );
 					}
 				} else {
-					tktxComment.text = formatedNumber0000( (int)iScore );
+					tktxComment.text = formatedNumber0000( iScore );
 				}
 			} else {
 				if(bZeroPlus) {
 					if(iScore <= 0) {
 						tktxComment.text = "+";
 					} else {
-						tktxComment.text = (iScore).ToString();
+						tktxComment.text = iScore.ToString();
 					}
 				} else {
-					tktxComment.text = (iScore).ToString();
+					tktxComment.text = iScore.ToString();
 				}
 			}
 			tktxComment.Commit();
@@ -66,7 +66,7 @@ public class cs_score : MonoBehaviour {
 			if(iScoreNext > iScore) {
 				iScore++;
 				if( bMode0000 ) {
-					tktxComment.text = formatedNumber0000( (int)iScore );
+					tktxComment.text = formatedNumber0000( iScore );
 				} else {
 					tktxComment.text = iScore.ToString();
 				}
@@ -88,20 +88,20 @@ public class cs_score : MonoBehaviour {
 						if(iScore <= 0) {
 							tktxComment.text = "+";
 						} else {
-							tktxComment.text = formatedNumber0000( (int)iScore );
+							tktxComment.text = formatedNumber0000( iScore );
 						}
 					} else {
-						tktxComment.text = formatedNumber0000( (int)iScore );
+						tktxComment.text = formatedNumber0000( iScore );
 					}
 				} else {
 					if(bZeroPlus) {
 						if(iScore <= 0) {
 							tktxComment.text = "+";
 						} else {
-							tktxComment.text = (iScore).ToString();
+							tktxComment.text = iScore.ToString();
 						}
 					} else {
-						tktxComment.text = (iScore).ToString();
+						tktxComment.text = iScore.ToString();
 					}
 				}
 				tktxComment.Commit();
@@ -124,12 +124,12 @@ public class cs_score : MonoBehaviour {
 						tktxComment.text = "+";
 					} else {
 						iScore = iScoreNext;
-						tktxComment.text = formatedNumber0000( (int)iScoreNext );
+						tktxComment.text = formatedNumber0000( iScoreNext );
 						tktxComment.Commit();
 					}
 				} else {
 					iScore = iScoreNext;
-					tktxComment.text = formatedNumber0000( (int)iScoreNext );
+					tktxComment.text = formatedNumber0000( iScoreNext );
 					tktxComment.Commit();
 				}
 			} else {
@@ -138,12 +138,12 @@ public class cs_score : MonoBehaviour {
 						tktxComment.text = "+";
 					} else {
 						iScore = iScoreNext;
-						tktxComment.text = (iScoreNext).ToString();
+						tktxComment.text = iScoreNext.ToString();
 						tktxComment.Commit();
 					}
 				} else {
 					iScore = iScoreNext;
-					tktxComment.text = (iScoreNext).ToString();
+					tktxComment.text = iScoreNext.ToString();
 					tktxComment.Commit();
 				}
 			}
