@@ -188,9 +188,7 @@ public class GameManager : MonoBehaviour
 
 	public void Effect_sound (string file){
 
-		AudioClip test01 =Resources.Load (file,typeof(AudioClip)) as AudioClip;
-
-		EffectAudio.PlayOneShot(test01);
+		EffectAudio.PlayOneShot(Resources.Load (file,typeof(AudioClip)) as AudioClip);
 
 
 	}

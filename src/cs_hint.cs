@@ -299,9 +299,8 @@ public class cs_hint : MonoBehaviour {
 		// 1.0 moves 1.0; a 2-long piece moves 0.5.
 		float fOffset = ((piece.iPiceceCount - 1.0f) * 0.5f * cs_manager.vGrid1Sz.x);
 
-		Vector3 v3;
 		// Keeps this object's own z so the hint draws at its layer.
-		v3 = new Vector3(go1.transform.position.x, go1.transform.position.y,gameObject.transform.position.z);
+		Vector3 v3 = new Vector3(go1.transform.position.x, go1.transform.position.y,gameObject.transform.position.z);
 		if(piece.bAxisX){
 			v3.x = v3.x + fOffset ;
 		}
@@ -315,9 +314,8 @@ public class cs_hint : MonoBehaviour {
 		// Half a cell to the right of the object.
 		float fOffset =  (0.5f * cs_manager.vGrid1Sz.x);
 
-		Vector3 vec = new Vector3(0,0,0);
 		//아이스크림 가이드 문구 위치_20160524
-		vec = new Vector3(go1.transform.position.x + fOffset, go1.transform.position.y,go1.transform.position.z);
+		Vector3 vec = new Vector3(go1.transform.position.x + fOffset, go1.transform.position.y,go1.transform.position.z);
 
 		return vec; 
 	}
@@ -475,7 +473,6 @@ public class cs_hint : MonoBehaviour {
 	/// Returns -1 when the key is missing.
 	/// </summary>
 	public int readInt(string sName){
-		int intString = PlayerPrefs.GetInt(sName,-1);		
-		return intString;
+		return PlayerPrefs.GetInt(sName,-1);
 	}
 }

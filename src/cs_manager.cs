@@ -396,10 +396,9 @@ public class cs_manager : MonoBehaviour {
         XmlTextReader reader = new XmlTextReader(new StringReader(mapxml.text));
         // A null resolver keeps external entities and DTDs from being fetched while parsing.
         reader.XmlResolver = null;
-        XmlDocument doc = new XmlDocument();
-        doc.Load(reader);
+        xmlDoc = new XmlDocument();
+        xmlDoc.Load(reader);
 
-        xmlDoc = doc;
         xmlRoot = xmlDoc.DocumentElement;
         xmlNodeList = xmlRoot.ChildNodes;
 
@@ -839,8 +838,7 @@ public class cs_manager : MonoBehaviour {
 
         cpark.park SolvePark = new cpark.park(sResolveExpr);
 
-        Queue<cpark.park> solutions = null;
-        solutions = cpark.parkSpaceLogic.StartSearch(SolvePark);
+        Queue<cpark.park> solutions = cpark.parkSpaceLogic.StartSearch(SolvePark);
         if (solutions == null) {
             return -1;
         }

@@ -53,8 +53,7 @@ public class cs_score : MonoBehaviour {
 	string formatedNumber0000(int iNumber)
 	{
 		// Pads to seven digits, e.g. 42 gives "0000042"; negative numbers keep their sign.
-		string val = string.Format("{0:0000000}", iNumber );
-		return val;
+		return string.Format("{0:0000000}", iNumber );
 	}
 
 	/// <summary>

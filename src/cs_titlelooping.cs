@@ -14,8 +14,6 @@ public class cs_titlelooping : MonoBehaviour {
 
 	void Start() {
 		vDefaultScale = new Vector3 (this.transform.localScale.x, this.transform.localScale.y, this.transform.localScale.z);
-
-		vDefaultScale = new Vector3 (this.transform.localScale.x, this.transform.localScale.y, this.transform.localScale.z);
 		// Each axis gets its own random range, so the pulse is not uniform.
 		fScaleRandX = Random.Range (0.02f, 0.04f);
 		fScaleRandY= Random.Range (0.02f, 0.04f);
