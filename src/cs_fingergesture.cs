@@ -319,9 +319,9 @@ public class cs_fingergesture : MonoBehaviour
 							}
 						}
 
-					// Block id 3 is held to a single axis per frame, chosen by the finger
+					// A 1x1 block is held to a single axis per frame, chosen by the finger
 					// direction, so it cannot move diagonally.
-					if(iCurID == 3)
+					if(iCurID == cs_manager.ib1x1)
 						{
 						if(enCurDirFinger == enDirMenu.XPlus)
 							vCurPos.y = vParentPos3D.y;

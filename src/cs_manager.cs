@@ -351,14 +351,14 @@ public class cs_manager : MonoBehaviour {
     /// </summary>
     public void fnEraseTileAttr(int iID, int iX, int iY) {
         if (aTableAttr[iID].iSpace == 1) {
-            aiGrid77[iX, iY] = 0; //none
+            aiGrid77[iX, iY] = iEmpty;
         } else if (aTableAttr[iID].bX == true) {
             for (int x = 0; x < aTableAttr[iID].iSpace; x++) {
-                aiGrid77[iX + x, iY] = 0; //none
+                aiGrid77[iX + x, iY] = iEmpty;
             }
         } else {
             for (int y = 0; y < aTableAttr[iID].iSpace; y++) {
-                aiGrid77[iX, iY - y] = 0; //none
+                aiGrid77[iX, iY - y] = iEmpty;
             }                
         }
     }
@@ -593,7 +593,7 @@ public class cs_manager : MonoBehaviour {
                 csPiece.iYtile = iPosY;
 
                 // Only the first block, and only if it is a horizontal 2-long piece, becomes the
-                // ice cream that must exit. processIceCream relies on this piece being id 7.
+                // ice cream that must exit. processIceCream relies on this piece being ib2x1.
                 if (iLi == 0) {
                     goIceCream = go;
                     setSpriteIcecream(go, cs_finger_nation.asNationName[iNationID]);
@@ -925,7 +925,7 @@ public class cs_manager : MonoBehaviour {
     public void InitializeTileAttr() {
         for (int iRow = 0; iRow < iGridLineCount; iRow++) {
             for (int iCol = 0; iCol < iGridLineCount; iCol++) {
-                aiGrid77[iCol, iRow] = 0;
+                aiGrid77[iCol, iRow] = iEmpty;
                 aiGrid77_bubble[iCol, iRow] = -1;
             }
         }
@@ -1009,7 +1009,7 @@ public class cs_manager : MonoBehaviour {
             Vector3 vPos = goIceCream.transform.position;
             int iX = Mathf.RoundToInt((vPos.x - vGridMin.x + vGrid1Center.x) / vGrid1Sz.x);
             int iY = Mathf.RoundToInt((vPos.y - vGridMin.y + vGrid1Center.y) / vGrid1Sz.y);
-            int iID = 7; //double x
+            int iID = ib2x1;
             fnEraseTileAttr(iID, iX-1, iY-1);
             Vector4 vRet = fnvGetMoveCount(iID, iX-1, iY-1);
             fnCreateTileAttr(iID, iX-1, iY-1);
