@@ -14,7 +14,7 @@ public class cs_bt_hover : MonoBehaviour {
 
 	{
 
-		vButtonScale = new Vector3(base.gameObject.transform.localScale.x, base.gameObject.transform.localScale.y, base.gameObject.transform.localScale.z);
+		vButtonScale = new Vector3(gameObject.transform.localScale.x, gameObject.transform.localScale.y, gameObject.transform.localScale.z);
 
 		vButtonDest = new Vector3(vButtonScale.x * 1.1f, vButtonScale.y *1.1f, vButtonScale.z);
 

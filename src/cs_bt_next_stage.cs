@@ -22,7 +22,7 @@ public class cs_bt_next_stage : MonoBehaviour {
 		csManager = (cs_manager)goManager.GetComponent ("cs_manager");
 
 
-		goText = csManager.getChildGameObject(base.gameObject, "New Text");
+		goText = csManager.getChildGameObject(gameObject, "New Text");
 
 		t = goText.GetComponent(typeof(TextMesh)) as TextMesh;
 

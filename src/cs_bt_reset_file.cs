@@ -25,7 +25,7 @@ public class cs_bt_reset_file : MonoBehaviour {
 
 	void Start(){
 
-		csSave = (cs_save_state_level)base.gameObject.GetComponent(typeof(cs_save_state_level));
+		csSave = (cs_save_state_level)gameObject.GetComponent(typeof(cs_save_state_level));
 
 	}
 

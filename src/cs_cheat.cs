@@ -30,7 +30,7 @@ public class cs_cheat : MonoBehaviour {
 	
 		csInfo = GameObject.Find("em_info").GetComponent<cs_info>();
 
-		csSaveStateLevel = base.gameObject.GetComponent<cs_save_state_level>();
+		csSaveStateLevel = gameObject.GetComponent<cs_save_state_level>();
 
 	}
 	
