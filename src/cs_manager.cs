@@ -415,12 +415,12 @@ public class cs_manager : MonoBehaviour {
                 // The attributes are parsed with int.Parse, so a missing or non-numeric attribute
                 // throws and aborts the load.
                 int iPos = int.Parse(nodeEle.GetAttribute("pos"));
-                int iAline = int.Parse(nodeEle.GetAttribute("alignment"));
+                int iAlign = int.Parse(nodeEle.GetAttribute("alignment"));
                 int iLength = int.Parse(nodeEle.GetAttribute("length"));
                 int iConvertID = 0;
                 // Alignment 0 maps to the horizontal ids and anything else to the vertical ids;
                 // any length other than 2 is treated as 3.
-                if ( iAline == 0) {
+                if ( iAlign == 0) {
                     iConvertID = iLength == 2 ? ib2x1 : ib3x1;
                 } else {
                     iConvertID = iLength == 2 ? ib1x2 : ib1x3;
@@ -507,10 +507,10 @@ public class cs_manager : MonoBehaviour {
             if ( solutions.Count >= MIN_SOLS && solutions.Count <= MAX_SOLS ) {
                 for (int i = 0; i < parkRandom.count; i++) {
                     int iPos = parkRandom.pos[i];
-                    int iAline = parkRandom.alignment[i]; 
+                    int iAlign = parkRandom.alignment[i]; 
                     int iLength = parkRandom.length[i];
                     int iConvertID = 0;
-                    if (iAline == 0) {
+                    if (iAlign == 0) {
                         iConvertID = iLength == 2 ? ib2x1 : ib3x1;
                     } else {
                         iConvertID = iLength == 2 ? ib1x2 : ib1x3;
