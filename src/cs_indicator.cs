@@ -52,9 +52,9 @@ public class cs_indicator : MonoBehaviour {
 		float fDvDt    = fFinalDt / (iCount - 1);
 
 		// 최고 왼쪽 시작 부분부터 생성	_20160320
-		float _Pos     = trIndicatorPivot.position.x - fFinalDt * 0.5f;
+		float fPosLeft     = trIndicatorPivot.position.x - fFinalDt * 0.5f;
 		for(int i1 = 0; i1 < iCount - 1; i1++){
-			Vector3 vec = new Vector3(_Pos + i1 * fDvDt,trIndicatorPivot.position.y,trIndicatorPivot.position.z);
+			Vector3 vec = new Vector3(fPosLeft + i1 * fDvDt,trIndicatorPivot.position.y,trIndicatorPivot.position.z);
 
 			GameObject go = Instantiate(goIndicatorPrefab, vec, Quaternion.identity) as GameObject;
 			
